@@ -40,11 +40,11 @@ namespace Symeza.Garbelio.Revit.Ribbon
                 _ribbon = new AppDataPaths(revit, "jalnoVio");
                 // The command assembly is reset before the ribbon is loaded and rebuilt only when
                 // the layout file exists.
-                RibbonBuilder.ResetAssemblyFile(_ribbon.GetAssemblyPath(), _ribbon.GetAssemblyName());
+                RibbonBuilder.ResetAssemblyFile(_ribbon.GetCmdDirectory(), _ribbon.GetCmdAssemblyName());
                 if (LoadRibbonPlugin(revit) == true)
                 {
                     //載入 jalnoVio 指行動作
-                    RibbonBuilder.BuildCommandAssembly<Cmd>(CommandInfo.Instances, _ribbon.GetAssemblyPath(), _ribbon.GetAssemblyName());
+                    RibbonBuilder.BuildCommandAssembly<Cmd>(CommandInfo.Instances, _ribbon.GetCmdDirectory(), _ribbon.GetCmdAssemblyName());
 
                     // Creates the action queue, so EnqueueAction must not be called before startup
                     // succeeds, or it locks on null.
