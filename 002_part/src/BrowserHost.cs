@@ -56,7 +56,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     public bool IsBusy;
 
-    public bool IsDownloading;
+    public bool IsDownloading { get; set; }
 
     private long totalBytes;
 
@@ -523,6 +523,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         AppSettings.SetVerbose(true);
         ArchiveHelper.Progress((ProgressReporter)this);
         DownloadService.SetReporter((ProgressReporter)this);
+        DownloadService.SetListener((ProgressListener)this);
 
         Version version = Assembly.GetExecutingAssembly().GetName().Version;
         RegistryStore store = new RegistryStore();
@@ -1161,7 +1162,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
             this.Left += offset;
         }
 
-        this.Width = this.MaximumSize.Width;
+        this.Width = Math.Max(this.MaximumSize.Width, this.MinimumSize.Width);
     }
 
     private void BrowserHost_ResizeBegin(object sender, EventArgs e)

@@ -44,13 +44,13 @@ internal sealed class DownloadService
 		int percent = 0;
 		if (DownloadService.GetReporter() != null)
 		{
-			DownloadService.GetReporter().SetVisible(true);
+			DownloadService.GetReporter().SetStatusVisible(true);
 		}
 		// The reporter is used without a null check here, despite the check above it.
-		DownloadService.GetReporter().SetStatus(statusPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), 0, DownloadService.GetReporter().GetTotalBytes(), statusSuffix));
-		DownloadService.GetReporter().SetCancelEnabled(true);
+		DownloadService.GetReporter().ReportStatus(statusPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), 0, DownloadService.GetReporter().TotalBytes, statusSuffix));
+		DownloadService.GetReporter().SetCancelVisible(true);
 		DownloadService.GetReporter().SetProgressVisible(true);
-		DownloadService.GetReporter().SetDownloading(true);
+		DownloadService.GetReporter().IsDownloading = true;
 		string directoryName = Path.GetDirectoryName(path);
 		if (!Directory.Exists(directoryName))
 		{
@@ -92,21 +92,21 @@ internal sealed class DownloadService
 						{
 							// Cancellation interrupts both the pending read and the wait; read
 							// then keeps its previous value.
-							Task<int> readAsync = responseStream.ReadAsync(buffer, 0, buffer.Length, DownloadService.GetReporter().GetCancellationToken());
-							readAsync.Wait(DownloadService.GetReporter().GetCancellationToken());
+							Task<int> readAsync = responseStream.ReadAsync(buffer, 0, buffer.Length, DownloadService.GetReporter().Token);
+							readAsync.Wait(DownloadService.GetReporter().Token);
 							read = readAsync.Result;
 						}
 						catch (OperationCanceledException)
 						{
 						}
 						// Checked before writing, so a cancelled read never writes its data.
-						if (DownloadService.GetReporter().IsCancelled())
+						if (DownloadService.GetReporter().Cancelled)
 						{
 							break;
 						}
 						fileStream.Write(buffer, 0, read);
 						totalRead += read;
-						if (DownloadService.GetReporter().IsCancelled())
+						if (DownloadService.GetReporter().Cancelled)
 						{
 							break;
 						}
@@ -119,24 +119,24 @@ internal sealed class DownloadService
 							{
 								// With a total of zero bytes this divides by zero, and converting
 								// the resulting double to int gives an undefined value.
-								percent = (int)Math.Round((double)totalRead / (double)DownloadService.GetReporter().GetTotalBytes() * 100.0);
-								DownloadService.GetReporter().SetStatus(statusPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), totalRead, DownloadService.GetReporter().GetTotalBytes(), statusSuffix));
+								percent = (int)Math.Round((double)totalRead / (double)DownloadService.GetReporter().TotalBytes * 100.0);
+								DownloadService.GetReporter().ReportStatus(statusPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), totalRead, DownloadService.GetReporter().TotalBytes, statusSuffix));
 								DownloadService.GetReporter().SetProgress(percent);
 							}
 						}
 					} while (read > 0);
 
-					if (!DownloadService.GetReporter().IsCancelled())
+					if (!DownloadService.GetReporter().Cancelled)
 					{
 						percent = 100;
-						DownloadService.GetReporter().SetStatus(statusPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), totalRead, DownloadService.GetReporter().GetTotalBytes(), statusSuffix));
+						DownloadService.GetReporter().ReportStatus(statusPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), totalRead, DownloadService.GetReporter().TotalBytes, statusSuffix));
 						DownloadService.GetReporter().SetProgress(100);
-						DownloadService.GetReporter().SetDownloading(false);
+						DownloadService.GetReporter().IsDownloading = false;
 					} else
 					{
-						percent = (int)Math.Round((double)totalRead / (double)DownloadService.GetReporter().GetTotalBytes() * 100.0);
-						DownloadService.GetReporter().SetStatus(cancelledPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), totalRead, DownloadService.GetReporter().GetTotalBytes(), statusSuffix));
-						DownloadService.GetReporter().SetDownloading(false);
+						percent = (int)Math.Round((double)totalRead / (double)DownloadService.GetReporter().TotalBytes * 100.0);
+						DownloadService.GetReporter().ReportStatus(cancelledPrefix + string.Format(StringDecoder.Decode(-930670737) + percent + StringDecoder.Decode(-930670761), totalRead, DownloadService.GetReporter().TotalBytes, statusSuffix));
+						DownloadService.GetReporter().IsDownloading = false;
 					}
 				}
 			}
@@ -167,7 +167,7 @@ internal sealed class DownloadService
             {
                 fileStream.Close();
             }
-            if (DownloadService.GetReporter().IsCancelled())
+            if (DownloadService.GetReporter().Cancelled)
             {
                 File.Delete(path);
             }
@@ -175,7 +175,7 @@ internal sealed class DownloadService
 		// Hidden only on success, because an exception rethrown above skips this step.
 		if (DownloadService.GetReporter() != null)
 		{
-			DownloadService.GetReporter().SetVisible(false);
+			DownloadService.GetReporter().SetStatusVisible(false);
 		}
 		return totalRead;
 	}
@@ -239,7 +239,7 @@ internal sealed class DownloadService
 						fileStream.Write(buffer, 0, read);
 						if (DownloadService.GetListener() != null)
 						{
-							DownloadService.GetListener().ReportProgress();
+							DownloadService.GetListener().Pump();
 						}
 					}
 				}

@@ -21,7 +21,7 @@ internal sealed partial class LifeSpanHandler : ILifeSpanHandler
 		if (Host != null)
 		{
 			// Each call checks Host again, so a missing host skips both steps without throwing.
-			Host.SetBusy(false);
+			Host.ShowBusy(false);
 		}
 		if (Host != null)
 		{

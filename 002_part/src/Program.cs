@@ -1,0 +1,11 @@
+using System;
+using System.Windows.Forms;
+
+internal static class Program
+{
+	[STAThread]
+	private static void Main()
+	{
+		Application.Run(new BrowserHost());
+	}
+}
