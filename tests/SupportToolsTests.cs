@@ -83,7 +83,7 @@ public sealed class HostFixture : IDisposable
     }
 }
 
-public class SupportToolsTests : IClassFixture<HostFixture>
+public partial class SupportToolsTests : IClassFixture<HostFixture>
 {
     private readonly HostFixture fixture;
     private readonly BrowserHost host;

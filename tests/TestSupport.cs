@@ -64,12 +64,12 @@ internal static class Ui
     }
 
     /// <summary>Runs act on the window's thread once a window of type T shows, also inside a modal loop.</summary>
-    public static void WhenShown<T>(Action<T> act) where T : Form
+    public static void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form
     {
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (sender, e) =>
         {
-            T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+            T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)));
             if (form == null)
                 return;
             timer.Dispose();
