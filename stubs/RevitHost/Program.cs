@@ -1,7 +1,7 @@
 // Stand-in for Revit, the host program (see README). It does Revit's part and no more: creates the
 // add-in's application, calls OnStartup, lists the ribbon, creates the class named in the chosen
 // button's data (the button whose label is the first argument) from its assembly file and calls
-// Execute, raises Idling and calls OnShutdown.
+// Execute, raises Idling for two seconds and calls OnShutdown.
 using System;
 using System.IO;
 using System.Reflection;
@@ -29,7 +29,12 @@ internal static class Program
             }
         }
 
-        revit.RaiseIdling(new UIApplication());
+        // Revit keeps running and raises Idling while it waits: two seconds of that.
+        for (int i = 0; i < 20; i++)
+        {
+            revit.RaiseIdling(new UIApplication());
+            System.Threading.Thread.Sleep(100);
+        }
         Console.WriteLine("OnShutdown: " + application.OnShutdown(revit));
         return 0;
     }
