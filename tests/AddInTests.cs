@@ -209,6 +209,8 @@ public class AddInTests
             });
             string message = null;
             new TestCmd("Custom|About").Execute(null, ref message, null);
+            // The checker's dialog runs on its own thread: it is let finish before the next dialog.
+            Assert.True(Ui.PumpUntil(() => !Application.OpenForms.OfType<MessageForm2>().Any()));
             Assert.True(server.Saw("/release.txt"));
             // An empty description: the checker says so.
             Assert.Equal("-1368691508", answer);

@@ -21,6 +21,8 @@ public sealed class HostFixture : IDisposable
 
     public HostFixture()
     {
+        // Mono completes the download's reads on pool threads while the window's download holds two.
+        ThreadPool.SetMinThreads(16, 16);
         thread = Start(this);
     }
 
@@ -180,9 +182,18 @@ public partial class SupportToolsTests : IClassFixture<HostFixture>
         return HostFixture.Wait(condition);
     }
 
-    [Fact]
-    public void PopupsOpenInTheWindowAndThePageSetsItsInfo()
+    private sealed class MenuModel : IMenuModel
     {
+        public int Count { get; private set; } = 3;
+        public bool Clear() { Count = 0; return true; }
+    }
+
+    [Fact]
+    public void PopupsOpenInTheWindowThePageSetsItsInfoAndTheContextMenuIsCleared()
+    {
+        MenuModel menu = new MenuModel();
+        host.browser.MenuHandler.OnBeforeContextMenu(host.browser, host.browser, host.browser, null, menu);
+        Assert.Equal(0, menu.Count);
         fixture.Run(() => host.browser.OpenPopup("about:popup"));
         Assert.True(FixtureWait(() => fixture.Addresses.Contains("about:popup")));
         new SELVIVO3.ScriptObject().ApplyPageInfo("77|Drawing");
