@@ -13,10 +13,10 @@ namespace CefSharp
 {
     public enum CefState { Default, Enabled, Disabled }
     public enum CefErrorCode { None = 0, Failed = -2, Aborted = -3, InvalidUrl = -300, InternetDisconnected = -106, ConnectionRefused = -102, NameNotResolved = -105 }
-    public enum CefMenuCommand { NoCommand = -1, Back = 100, Forward = 101, Reload = 102 }
+    public enum CefMenuCommand { NoCommand = -1 }
     [Flags] public enum CefEventFlags { None = 0, ShiftDown = 2, ControlDown = 4, AltDown = 8 }
-    public enum KeyType { RawKeyDown, KeyDown, KeyUp, Char }
-    public enum WindowOpenDisposition { NewForegroundTab = 3, NewPopup = 5 }
+    public enum KeyType { RawKeyDown, KeyUp }
+    public enum WindowOpenDisposition { NewPopup = 5 }
 
     public interface IWebBrowser { string Address { get; } }
     public interface IFrame { void ExecuteJavaScriptAsync(string code, string scriptUrl, int startLine); }
@@ -57,10 +57,7 @@ namespace CefSharp
         void OnBeforeDownload(IWebBrowser chromiumWebBrowser, IBrowser browser, DownloadItem downloadItem, IBeforeDownloadCallback callback);
     }
 
-    public interface IBeforeDownloadCallback
-    {
-        void Continue(string downloadPath, bool showDialog);
-    }
+    public interface IBeforeDownloadCallback { }
 
     public interface IDragHandler
     {

@@ -41,7 +41,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    public enum LanguageType { English_USA, German, French, Italian, Dutch, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian }
+    public enum LanguageType { English_USA }
 
     public class ControlledApplication
     {
@@ -81,10 +81,7 @@ namespace Autodesk.Revit.UI
 
     public class UIApplication { }
 
-    public class ExternalCommandData
-    {
-        public UIApplication Application { get; set; }
-    }
+    public class ExternalCommandData { }
 
     public static class TaskDialog
     {
@@ -161,8 +158,7 @@ namespace Autodesk.Revit.UI
 
     public class RibbonItem
     {
-        internal RibbonItem(RibbonItemData data) { Data = data; UIControlledApplication.Created.Add(data); }
-        public RibbonItemData Data { get; private set; }
+        internal RibbonItem(RibbonItemData data) { UIControlledApplication.Created.Add(data); }
     }
 
     public class PushButton : RibbonItem
