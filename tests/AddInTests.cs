@@ -204,12 +204,13 @@ public class AddInTests
             Ui.WhenShown<AboutForm>(about =>
             {
                 Assert.Equal("jalnoVio 1.0.0.0", Ui.Field<System.Windows.Forms.Label>(about, "lblVersion").Text);
-                Ui.WhenShown<MessageForm2>(reply => { answer = reply.MessageLabel.Text; reply.Close(); about.BeginInvoke(new Action(about.Close)); });
+                // The checker's dialog runs on a thread of its own, and Mono's modal loops touch each other's forms: the
+                // About closes only once that dialog is gone, or its handler fails and ends the test thread's next dialog.
+                Ui.WhenShown<MessageForm2>(reply => { answer = reply.MessageLabel.Text; reply.Close(); about.BeginInvoke(new Action(() => { Ui.PumpUntil(() => !reply.IsHandleCreated); about.Close(); })); });
                 Ui.Field<Button>(about, "btnUpload").PerformClick();
             });
             string message = null;
             new TestCmd("Custom|About").Execute(null, ref message, null);
-            // The checker's dialog runs on its own thread: it is let finish before the next dialog.
             Assert.True(Ui.PumpUntil(() => !Application.OpenForms.OfType<MessageForm2>().Any()));
             Assert.True(server.Saw("/release.txt"));
             // An empty description: the checker says so.

@@ -69,14 +69,13 @@ internal static class Ui
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (sender, e) =>
         {
-            T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)));
+            T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.IsHandleCreated && (match == null || match(f)));
             if (form == null)
                 return;
             timer.Dispose();
-            if (form.InvokeRequired)
-                form.BeginInvoke(new Action(() => act(form)));
-            else
-                act(form);
+            // Mono shows a form before it knows the form's thread (InvokeRequired is false until then), so act
+            // goes through the form's own queue.
+            form.BeginInvoke(new Action(() => act(form)));
         };
         timer.Start();
     }
