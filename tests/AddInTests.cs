@@ -217,4 +217,22 @@ public class AddInTests
             Assert.Equal("-1368691508", answer);
         }
     }
+
+    [Fact]
+    public void TheUsersCheckPromptsForANewerRelease()
+    {
+        // The stand-in's texts stand for the hidden line and value separators.
+        string release = string.Join("-1368687692", "AppName: -1368689378jalnoVio", "ReleaseInfo: -1368689378Fixes", "StatusID: -1368689378", "TrustedVer: -1368689378.2.0", "ActiveVer: -136868937820240115");
+        using (LocalServer server = new LocalServer(context => { using (StreamWriter writer = new StreamWriter(context.Response.OutputStream)) writer.Write(release); }))
+        {
+            RegistrySettings.SetRegistryKeyPath("jalnoVio");
+            UpdateState.ConfigureUpdateInfo("hhLink", "jalnoVio", "1.0.0.0", null, null);
+            SetUpdateUrl(server.Url + "release.txt");
+            string prompt = null;
+            Ui.WhenShown<MessageForm>(form => { prompt = Ui.Field<Label>(form, "messageLabel").Text; form.Close(); });
+            UpdateState.ShowUpdatePrompt("hhLink", true);
+            Assert.True(Ui.PumpUntil(() => prompt != null && !Application.OpenForms.OfType<MessageForm>().Any()));
+            Assert.EndsWith("1368689378.2.0", prompt);
+        }
+    }
 }

@@ -35,10 +35,10 @@ internal sealed class UpdateChecker
     /// </summary>
     private string[] UpdateTags = new string[] {
         "AppName: ",
+        "ReleaseInfo: ",
+        "StatusID: ",
         "TrustedVer: ",
         "ActiveVer: ",
-        "StatusID: ",
-        "ReleaseInfo: ",
         "DownloadURL: ",
         "HelpURL: "
     };
@@ -122,7 +122,7 @@ internal sealed class UpdateChecker
         else if (this.downloadJob.silent)
         {
             MessageForm2 noUpdatesRequiredForm = new MessageForm2();
-            // -911 is the status ProcessVersionFile sets for an empty downloaded file, so it gets
+            // -911 is the status set for an empty downloaded file or a failed download, so it gets
             // its own message.
             if (this.releaseData.statusCode == -911)
                 noUpdatesRequiredForm.MessageLabel.Text = StringDecoder.DecodeString(-1368691508);
@@ -220,8 +220,17 @@ internal sealed class UpdateChecker
         // This aborts the worker thread that began the download; the handler itself may run on a
         // different thread.
         this.newThread.Abort();
+        this.webClient.Dispose();
         Thread.Sleep(10);
-        this.ProcessVersionFile();
+        // A failed or cancelled download leaves no release data, whatever file it left behind.
+        if (e.Error == null && !e.Cancelled)
+            this.ProcessVersionFile();
+        else
+        {
+            this.releaseData = default(UpdateChecker.ReleaseInfo);
+            this.releaseData.statusCode = -911;
+            this.releaseData.version = string.Empty;
+        }
         Thread.Sleep(10);
         // The file has already been parsed by this point and is deleted so it does not linger for
         // the next check.

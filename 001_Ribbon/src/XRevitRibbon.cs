@@ -249,11 +249,11 @@ internal sealed class ImageLoader
     /// </summary>
     internal static ImageSource LoadIconFrame(string fileName, int requestedSize)
     {
-        // BitmapCacheOption.None decodes lazily, yet the stream is closed before the frame is
-        // returned. The frame may need the stream when it is drawn.
-        Stream iconStream = new FileStream(fileName, FileMode.Open);
+        // BitmapCacheOption.OnLoad decodes the frames at once, so the stream may be closed before
+        // the frame is returned.
+        Stream iconStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
         IconBitmapDecoder decoder = new IconBitmapDecoder(iconStream,
-            BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.None);
+            BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
 
         BitmapFrame result = null;
         foreach (BitmapFrame frame in decoder.Frames)
@@ -278,13 +278,15 @@ internal sealed class ImageLoader
 
     private static Image LoadIconBitmap(string path, int size) // Get Image from Add-in folder(No resource, package)
     {
-        Stream stream = new FileStream(path, FileMode.Open); // Read .ico file
+        Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read); // Read .ico file
         // Icon picks the image closest to size x size from the file. The stream is closed after
         // construction.
         Icon icon = new Icon(stream, size, size); // Make the icon
         stream.Close(); // Close the stream
 
-        return icon.ToBitmap();
+        Image bitmap = icon.ToBitmap();
+        icon.Dispose();
+        return bitmap;
     }
 
     /// <summary>
@@ -294,7 +296,7 @@ internal sealed class ImageLoader
     internal static ImageSource DecodeIconFrame(Stream icon, int size) // Get Image from Garbelio Package resource
     {
         IconBitmapDecoder decoder = new IconBitmapDecoder(icon,
-            BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.None);
+            BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
         BitmapFrame result = null;
         foreach (BitmapFrame frame in decoder.Frames)
         {
@@ -337,8 +339,8 @@ internal sealed class ImageLoader
     {
         if (string.IsNullOrEmpty(ext)) return null;
         ImageSource image = null;
-        // The using block disposes the stream after load. Non-icon images use OnLoad caching, so
-        // they are fully decoded before the stream closes.
+        // The using block disposes the stream after load. Images and icon frames use OnLoad
+        // caching, so they are fully decoded before the stream closes.
         using (var ms = new MemoryStream(img))
         {
             // Path.GetExtension lets ext be either a bare extension or a whole file name.
@@ -359,8 +361,9 @@ internal sealed class ImageLoader
         using (var ms = new MemoryStream(img))
         {
             var eq = Path.GetExtension(ext).ToLower();
+            // GDI+ reads a bitmap's stream while the bitmap is used, so it gets one that stays open.
             if (eq != @".ico")
-                image = new Bitmap(ms);
+                image = new Bitmap(new MemoryStream(img));
             else if (requestedSize != 0)
                 image = DecodeIconBitmap(ms, requestedSize);
             ms.Close();

@@ -552,7 +552,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
             {
                 int rec = 0;
 
-                while (browser.IsLoading || !browserReady)
+                while ((browser.IsLoading || !browserReady) && rec < 100)
                 {
                     Application.DoEvents();
                     Thread.Sleep(100);
@@ -916,7 +916,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         info.SetKey(CurrentId);
         try
         {
-            target.MainFrame.ExecuteJavaScriptAsync(string.Format(StringDecoder.Decode(-930665098), info.ToString().Replace('\'', '\'')), StringDecoder.Decode(-930675583), 1);
+            target.MainFrame.ExecuteJavaScriptAsync(string.Format(StringDecoder.Decode(-930665098), info.ToString().Replace("'", "\\'")), StringDecoder.Decode(-930675583), 1);
         }
         catch
         {
