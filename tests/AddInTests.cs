@@ -207,7 +207,7 @@ public class AddInTests
                 // The checker's dialog runs on a thread of its own, and Mono's modal loops touch each other's forms: the
                 // About closes only once that dialog is gone, or its handler fails and ends the test thread's next dialog.
                 Ui.WhenShown<MessageForm2>(reply => { answer = reply.MessageLabel.Text; reply.Close(); about.BeginInvoke(new Action(() => { Ui.PumpUntil(() => !reply.IsHandleCreated); about.Close(); })); });
-                Ui.Field<Button>(about, "btnUpload").PerformClick();
+                Ui.Field<Button>(about, "btnUpdate").PerformClick();
             });
             string message = null;
             new TestCmd("Custom|About").Execute(null, ref message, null);

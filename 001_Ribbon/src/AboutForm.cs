@@ -18,7 +18,7 @@ internal sealed partial class AboutForm
     }
 
     // The user's own update check: the checker answers in its own dialogs.
-    private void btnUpload_Click(object sender, EventArgs e)
+    private void btnUpdate_Click(object sender, EventArgs e)
     {
         UpdateState.ShowUpdatePrompt(UpdateState.GetProductName(), true);
     }
@@ -35,7 +35,7 @@ internal sealed partial class AboutForm
         lblVersion = new System.Windows.Forms.Label();
         groupBoxSN = new GroupBox();
         appUploader = new CaretHidingTextBox();
-        btnUpload = new Button();
+        btnUpdate = new Button();
         btnOpenWeb = new Button();
         linkLabelDetail = new LinkLabel();
         lblResult = new System.Windows.Forms.Label();
@@ -54,10 +54,10 @@ internal sealed partial class AboutForm
         appUploader.Location = new Point(10, 20);
         appUploader.Size = new Size(340, 50);
 
-        btnUpload.Location = new Point(12, 160);
-        btnUpload.Size = new Size(120, 23);
-        btnUpload.Text = "Check for updates";
-        btnUpload.Click += new EventHandler(btnUpload_Click);
+        btnUpdate.Location = new Point(12, 160);
+        btnUpdate.Size = new Size(120, 23);
+        btnUpdate.Text = "Check for updates";
+        btnUpdate.Click += new EventHandler(btnUpdate_Click);
 
         btnOpenWeb.Location = new Point(140, 160);
         btnOpenWeb.Size = new Size(120, 23);
@@ -77,7 +77,7 @@ internal sealed partial class AboutForm
         btnClose.Click += new EventHandler(btnClose_Click);
 
         panel1.Dock = DockStyle.Fill;
-        panel1.Controls.AddRange(new Control[] { groupBoxPN, groupBoxSN, btnUpload, btnOpenWeb, linkLabelDetail, lblResult, btnClose });
+        panel1.Controls.AddRange(new Control[] { groupBoxPN, groupBoxSN, btnUpdate, btnOpenWeb, linkLabelDetail, lblResult, btnClose });
         ClientSize = new Size(384, 250);
         Controls.Add(panel1);
         FormBorderStyle = FormBorderStyle.FixedDialog;

@@ -2,31 +2,31 @@ internal sealed partial class AppDataPaths
 {
     public string GetCmdDirectory()
     {
-        return tmpFilePath;
+        return cmdDirectory;
     }
 
     public void SetCmdDirectory(string value)
     {
-        tmpFilePath = value;
+        cmdDirectory = value;
     }
 
     public string GetCmdAssemblyName()
     {
-        return _method;
+        return cmdAssemblyName;
     }
 
     public void SetCmdAssemblyName(string value)
     {
-        _method = value;
+        cmdAssemblyName = value;
     }
 
     public string GetCmdAssemblyFile()
     {
-        return _cmds;
+        return cmdAssemblyFile;
     }
 
     public void SetCmdAssemblyFile(string value)
     {
-        _cmds = value;
+        cmdAssemblyFile = value;
     }
 }

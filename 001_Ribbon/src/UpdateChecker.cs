@@ -23,7 +23,7 @@ internal sealed class UpdateChecker
     /// Holds one parsed value per UpdateTags entry, indexed by tag position; it is never cleared,
     /// so values from an earlier check persist when a later file omits a tag.
     /// </summary>
-    private string[] parser = new string[100];
+    private string[] tagValues = new string[100];
     private bool wasUserInteraction;
     private long lastBytes;
     private long totalBytes;
@@ -56,8 +56,8 @@ internal sealed class UpdateChecker
 
     internal void StartDownload(string uri, string destination, bool showUserInteraction)
     {
-        // The same flag lands in downloadJob.silent; in AnalyzeUpdates the "no update" message
-        // shows only when it is true.
+        // The same flag lands in downloadJob.userInteraction; in AnalyzeUpdates the "no update"
+        // message shows only when it is true.
         this.wasUserInteraction = showUserInteraction;
         this.newThread = new Thread(new ThreadStart(this.InitiateDownload));
         this.newThread.Name = "AUComm";
@@ -65,7 +65,7 @@ internal sealed class UpdateChecker
         this.downloadJob = default(UpdateChecker.DownloadJob);
         this.downloadJob.SourceUrl = new Uri(uri);
         this.downloadJob.TargetPath = destination;
-        this.downloadJob.silent = showUserInteraction;
+        this.downloadJob.userInteraction = showUserInteraction;
         this.downloadJob.owner = this.MainForm;
 
         // Resetting to -1 marks that no progress event has arrived yet for this download.
@@ -85,41 +85,32 @@ internal sealed class UpdateChecker
         {
             // The stored version is displayed as the current one even in the case where the
             // comparison used the pending version.
-            Version executingAppVer = FileUtilities.ParseVersion(RegistrySettings.GetStoredVersion());
-            Version downloadedTrustVer = FileUtilities.ParseVersion(this.releaseData.version);
+            Version storedVersion = FileUtilities.ParseVersion(RegistrySettings.GetStoredVersion());
+            Version releaseVersion = FileUtilities.ParseVersion(this.releaseData.version);
 
-            MessageForm realWorldFormDisplay = new MessageForm(UpdateState.GetProductTitle());
-            realWorldFormDisplay.BringToFront();
-            realWorldFormDisplay.TopMost = true;
+            MessageForm messageForm = new MessageForm(UpdateState.GetProductTitle());
+            messageForm.BringToFront();
+            messageForm.TopMost = true;
             if (this.wasUserInteraction)
-                realWorldFormDisplay.SetShowOption(false);
+                messageForm.SetShowOption(false);
 
             string text = StringDecoder.DecodeString(-1368689809).Replace(StringDecoder.DecodeString(-1368687701), Environment.NewLine);
-            string[] array = new string[8];
-            array[0] = text;
-            array[1] = Environment.NewLine;
-            array[2] = Environment.NewLine;
-            array[3] = StringDecoder.DecodeString(-1368692707);
-            array[4] = executingAppVer.ToString();
-            array[5] = Environment.NewLine;
-            array[6] = StringDecoder.DecodeString(-1368692614);
-            array[7] = downloadedTrustVer.ToString();
-            text = string.Concat(array);
-            realWorldFormDisplay.SetMessage(text);
-            if (realWorldFormDisplay.ShowDialog() == DialogResult.OK)
+            text = string.Concat(new string[] { text, Environment.NewLine, Environment.NewLine, StringDecoder.DecodeString(-1368692707), storedVersion.ToString(), Environment.NewLine, StringDecoder.DecodeString(-1368692614), releaseVersion.ToString() });
+            messageForm.SetMessage(text);
+            if (messageForm.ShowDialog() == DialogResult.OK)
             {
-                UpdateForm updateReleasenoteForm = new UpdateForm(UpdateState.GetProductName(), StringDecoder.DecodeString(-1368692317));
-                updateReleasenoteForm.ShowDialog();
+                UpdateForm updateForm = new UpdateForm(UpdateState.GetProductName(), StringDecoder.DecodeString(-1368692317));
+                updateForm.ShowDialog();
             }                
             // Ticking the option records this release as pending, so later checks without user
             // interaction stay quiet until a newer version appears.
-            if (realWorldFormDisplay.optionCheckBox.Checked)
+            if (messageForm.optionCheckBox.Checked)
             {
                 RegistrySettings.SetPendingVersion(this.releaseData.version);
                 return;
             }
         }
-        else if (this.downloadJob.silent)
+        else if (this.downloadJob.userInteraction)
         {
             MessageForm2 noUpdatesRequiredForm = new MessageForm2();
             // -911 is the status set for an empty downloaded file or a failed download, so it gets
@@ -140,10 +131,10 @@ internal sealed class UpdateChecker
         // file, is swallowed.
         try
         {
-            string s_DirectoryPath = Path.Combine(Path.GetTempPath(), StringDecoder.DecodeString(-1368692306));
-            if (Directory.Exists(s_DirectoryPath))
+            string directoryPath = Path.Combine(Path.GetTempPath(), StringDecoder.DecodeString(-1368692306));
+            if (Directory.Exists(directoryPath))
             {
-                DirectoryInfo di = new DirectoryInfo(s_DirectoryPath);
+                DirectoryInfo di = new DirectoryInfo(directoryPath);
                 System.IO.FileInfo[] files = di.GetFiles();
                 foreach (System.IO.FileInfo fi in files)
                 {
@@ -167,15 +158,15 @@ internal sealed class UpdateChecker
 
     //**********************************************************************
 
-    private void ViewForm(Form Owner)
+    private void CloseTopLevelForm(Form owner)
     {
         // Walks up the Owner chain and closes only the top-level form.
-        if (Owner.Owner != null) 
+        if (owner.Owner != null) 
         {
-            this.ViewForm(Owner.Owner);
+            this.CloseTopLevelForm(owner.Owner);
             return; 
         }
-        Owner.Close(); 
+        owner.Close(); 
     }
 
     //********************************************************************
@@ -245,8 +236,7 @@ internal sealed class UpdateChecker
     {
         try
         {
-            string[] delims = new string[1];
-            delims[0] = StringDecoder.DecodeString(-1368687692);
+            string[] delims = new string[] { StringDecoder.DecodeString(-1368687692) };
             FileInfo downloadedFile = new FileInfo(this.downloadJob.TargetPath);
             // An empty file is treated as "no release data" (status -911) rather than as a parse
             // error.
@@ -271,50 +261,44 @@ internal sealed class UpdateChecker
                             // leaves the earlier slot content as it is.
                             string item = st.Substring(st.IndexOf(StringDecoder.DecodeString(-1368689378)) + 1, (st.Length - st.IndexOf(StringDecoder.DecodeString(-1368689378))) - 1);
                             if (item.Length > 0)
-                                this.parser[strPos] = item;
+                                this.tagValues[strPos] = item;
                             break;
                         }
                         strPos++;
                     }
                 }
                 strPos = 0;
-                if (this.parser[strPos] != null)
-                    this.releaseData.title = this.parser[strPos];
+                if (this.tagValues[strPos] != null)
+                    this.releaseData.title = this.tagValues[strPos];
                 strPos++;
-                if (this.parser[strPos] != null)
-                    this.releaseData.notes = this.parser[strPos];
+                if (this.tagValues[strPos] != null)
+                    this.releaseData.notes = this.tagValues[strPos];
                 strPos++;
                 // A non-numeric status makes Convert throw, and the outer catch then abandons the
                 // rest of the parse.
-                if (this.parser[strPos] != null)
-                    this.releaseData.statusCode = Convert.ToInt32(this.parser[strPos]);
+                if (this.tagValues[strPos] != null)
+                    this.releaseData.statusCode = Convert.ToInt32(this.tagValues[strPos]);
                 strPos++;
-                if (this.parser[strPos] != null)
-                    this.releaseData.version = this.parser[strPos];
+                if (this.tagValues[strPos] != null)
+                    this.releaseData.version = this.tagValues[strPos];
                 else
                     this.releaseData.version = string.Empty;
                 strPos++;
-                if (this.parser[strPos] != null)
+                if (this.tagValues[strPos] != null)
                 {
                     // Expects a compact date such as 20240115, which gets separators inserted at
                     // positions 4 and 7 before conversion.
-                    string tempTime = this.parser[strPos];
+                    string tempTime = this.tagValues[strPos];
                     tempTime = tempTime.Insert(4, StringDecoder.DecodeString(-1368687730));
                     tempTime = tempTime.Insert(7, StringDecoder.DecodeString(-1368687730));
                     this.releaseData.releaseDate = Convert.ToDateTime(tempTime);
                 }
                 strPos++;
-                if (this.parser[strPos] != null)
-                {
-                    Uri tempUri = new Uri(this.parser[strPos]);
-                    this.releaseData.downloadUrl = tempUri;
-                }
+                if (this.tagValues[strPos] != null)
+                    this.releaseData.downloadUrl = new Uri(this.tagValues[strPos]);
                 strPos++;
-                if (this.parser[strPos] != null)
-                {
-                    Uri tempUri = new Uri(this.parser[strPos]);
-                    this.releaseData.infoUrl = tempUri;
-                }
+                if (this.tagValues[strPos] != null)
+                    this.releaseData.infoUrl = new Uri(this.tagValues[strPos]);
                 strPos++;
                 // Throws if there was no notes value; the catch then leaves the fields parsed so
                 // far in place.
@@ -338,8 +322,6 @@ internal sealed class UpdateChecker
     {
         // Returns false for a missing version or unparsable versions, so any doubt suppresses the
         // prompt.
-        string requestedTrustV = this.releaseData.version;
-
         if (string.IsNullOrWhiteSpace(this.releaseData.version))
         {
             return false;
@@ -350,19 +332,19 @@ internal sealed class UpdateChecker
 
         try
         {
-            Version executedVerData = FileUtilities.ParseVersion(storedVer);
-            Version localV = FileUtilities.ParseVersion(pendingVer);
-            Version upgradeVerData = FileUtilities.ParseVersion(requestedTrustV);
+            Version storedVersion = FileUtilities.ParseVersion(storedVer);
+            Version pendingVersion = FileUtilities.ParseVersion(pendingVer);
+            Version releaseVersion = FileUtilities.ParseVersion(this.releaseData.version);
 
             // A manual check compares against the stored version, while an automatic check
             // compares against the skipped/pending version.
             if (this.wasUserInteraction)
             {
-                return upgradeVerData.CompareTo(executedVerData) > 0;
+                return releaseVersion.CompareTo(storedVersion) > 0;
             }
             else
             {
-                return upgradeVerData.CompareTo(localV) > 0;
+                return releaseVersion.CompareTo(pendingVersion) > 0;
             }
         }
         catch (Exception)
@@ -380,7 +362,7 @@ internal sealed class UpdateChecker
     {
         internal Uri SourceUrl;
         internal string TargetPath;
-        internal bool silent;
+        internal bool userInteraction;
         internal Form owner;
     }
 

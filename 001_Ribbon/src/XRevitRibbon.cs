@@ -29,9 +29,7 @@ internal sealed partial class FileSetException : Exception
     {
         // A single file is wrapped in a one-element array, so both constructors store the same
         // shape.
-        FileInfo[] fileInfo = new FileInfo[1];
-        fileInfo[0] = info;
-        SetFileInfo(fileInfo);
+        SetFileInfo(new FileInfo[] { info });
     }
 
     public FileSetException(string message, FileInfo[] infos) : base(message)
@@ -46,7 +44,7 @@ internal sealed partial class AboutForm : Form
     private Panel panel1;
     private Button btnClose;
     private GroupBox groupBoxPN;
-    private Button btnUpload;
+    private Button btnUpdate;
     private Button btnOpenWeb;
     private LinkLabel linkLabelDetail;
     private System.Windows.Forms.Label lblResult;
@@ -119,18 +117,18 @@ internal sealed class CommandInfo
 internal sealed partial class AppDataPaths
 {
     private static string AppVersion;
-    private string tmpFilePath;
-    private string _method;
-    private string _cmds;
+    private string cmdDirectory;
+    private string cmdAssemblyName;
+    private string cmdAssemblyFile;
 
-    public AppDataPaths(UIControlledApplication app, string rib)
+    public AppDataPaths(UIControlledApplication app, string ribbonName)
     {
         AppVersion = app.ControlledApplication.VersionNumber;
         // The folder is per user and per ribbon name under roaming AppData.
-        SetCmdDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Symeza\" + rib));
+        SetCmdDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Symeza\" + ribbonName));
         // The Revit version number goes into the assembly name, so each Revit release gets its own
         // command assembly, e.g. version "2020" gives "...CmdRibbon2020".
-        SetCmdAssemblyName(rib.Replace(StringDecoder.DecodeString(-1368688133), string.Empty) + @"CmdRibbon" + AppVersion);
+        SetCmdAssemblyName(ribbonName.Replace(StringDecoder.DecodeString(-1368688133), string.Empty) + @"CmdRibbon" + AppVersion);
         SetCmdAssemblyFile(Path.Combine(GetCmdDirectory(), GetCmdAssemblyName() + @".dll"));
     }
 }
@@ -144,17 +142,15 @@ internal sealed class NetworkDiagnostics
     public static void EnableTls12()
     {
         SecurityProtocolType protocol = ServicePointManager.SecurityProtocol;
-        // SystemDefault (0) is left alone so the OS picks the protocols. Otherwise TLS 1.2 and 1.3
-        // are added to the flags already set.
-        if ((int)protocol != 0) // SystemDefault == 0
+        // SystemDefault is left alone so the OS picks the protocols. Otherwise TLS 1.2 and 1.3 are
+        // added to the flags already set.
+        if (protocol != SecurityProtocolType.SystemDefault)
         {
             try
             {
                 ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12; // SecurityProtocolType.Tls 로도 이상없이 동작하나 MS권고 내용이 TLS1.2 또는 이상을 사용하라고 함
-                // 0x3000 is the Tls13 value, written as a number because the targeted framework
-                // has no named member for it. If the runtime rejects it, the exception is
-                // swallowed and TLS 1.2 stays set.
-                ServicePointManager.SecurityProtocol |= (SecurityProtocolType)0x3000; // Tls13
+                // If the runtime rejects TLS 1.3, the exception is swallowed and TLS 1.2 stays set.
+                ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls13;
             }
             catch (Exception)
             {
@@ -179,8 +175,8 @@ internal sealed class ImageLoader
     {
     }
 
-    private static string asmPath = typeof(ImageLoader).Assembly.Location;
-    private static string dllPath = Path.Combine(Path.GetDirectoryName(asmPath), "Icons");
+    private static string assemblyPath = typeof(ImageLoader).Assembly.Location;
+    private static string iconsFolder = Path.Combine(Path.GetDirectoryName(assemblyPath), "Icons");
 
     internal static ImageSource LoadImageSource(string fileName, string additionalFolder, int requestedSize)
     {
@@ -188,10 +184,10 @@ internal sealed class ImageLoader
 
         // The Icons folder next to this assembly is searched first, then its subfolder
         // additionalFolder.
-        string fullPath = Path.Combine(dllPath, fileName);
+        string fullPath = Path.Combine(iconsFolder, fileName);
         if (!File.Exists(fullPath))
         {
-            fullPath = Path.Combine(dllPath, additionalFolder, fileName);
+            fullPath = Path.Combine(iconsFolder, additionalFolder, fileName);
         }
         if (!File.Exists(fullPath))
         {
@@ -218,10 +214,10 @@ internal sealed class ImageLoader
     {
         if (string.IsNullOrEmpty(fileName)) return null;
 
-        string fullPath = Path.Combine(dllPath, fileName);
+        string fullPath = Path.Combine(iconsFolder, fileName);
         if (!File.Exists(fullPath))
         {
-            fullPath = Path.Combine(dllPath, additionalFolder, fileName);
+            fullPath = Path.Combine(iconsFolder, additionalFolder, fileName);
         }
         if (!File.Exists(fullPath))
         {
@@ -344,8 +340,8 @@ internal sealed class ImageLoader
         using (var ms = new MemoryStream(img))
         {
             // Path.GetExtension lets ext be either a bare extension or a whole file name.
-            var eq = Path.GetExtension(ext).ToLower();
-            if (eq != @".ico")
+            var extension = Path.GetExtension(ext).ToLower();
+            if (extension != @".ico")
                 image = CreateBitmapImageFromStream(ms);
             else if (requestedSize != 0)
                 image = DecodeIconFrame(ms, requestedSize);
@@ -360,9 +356,9 @@ internal sealed class ImageLoader
         Image image = null;
         using (var ms = new MemoryStream(img))
         {
-            var eq = Path.GetExtension(ext).ToLower();
+            var extension = Path.GetExtension(ext).ToLower();
             // GDI+ reads a bitmap's stream while the bitmap is used, so it gets one that stays open.
-            if (eq != @".ico")
+            if (extension != @".ico")
                 image = new Bitmap(new MemoryStream(img));
             else if (requestedSize != 0)
                 image = DecodeIconBitmap(ms, requestedSize);
@@ -375,8 +371,8 @@ internal sealed class ImageLoader
     {
         if (string.IsNullOrEmpty(ext)) return null;
         ImageSource image = null;
-        var eq = Path.GetExtension(ext).ToLower();
-        if (eq != @".ico")
+        var extension = Path.GetExtension(ext).ToLower();
+        if (extension != @".ico")
             image = CreateBitmapImageFromStream(ms);
         else if (requestedSize != 0)
             image = DecodeIconFrame(ms, requestedSize);
@@ -395,46 +391,45 @@ internal sealed class ImageLoader
         return img;
     }
 
-    public static BitmapImage CreateBitmapImageFromStream(Stream array)
+    public static BitmapImage CreateBitmapImageFromStream(Stream stream)
     {
         BitmapImage img = new BitmapImage();
         img.BeginInit();
         img.CacheOption = BitmapCacheOption.OnLoad;
-        img.StreamSource = array;
+        img.StreamSource = stream;
         img.EndInit();
         return img;
     }
 
     public static BitmapSource CreateDpiScaledBitmap(Stream ms)
     {
-        BitmapImage rtn = CreateBitmapImageFromStream(ms);
+        BitmapImage image = CreateBitmapImageFromStream(ms);
         // This scales by the image DPI over the WPF base of 96. For example, a 144-DPI image is
         // scaled by 1.5 on each axis.
-        var rtn2 = new TransformedBitmap(rtn, new ScaleTransform(rtn.DpiX / 96, rtn.DpiY / 96));
-        return rtn2;
+        return new TransformedBitmap(image, new ScaleTransform(image.DpiX / 96, image.DpiY / 96));
     }
 }
 
 internal sealed class RibbonItemSpec
 {
-    private static int _id;
-    private int _pid;
+    private static int _nextId;
+    private int _id;
     private string _kind;
-    private string _name;
+    private string _title;
     private string _tooltip;
-    private string _help;
-    private string _image1;
-    private string _image3;
-    private string _image5;
-    private string _image7;
-    private bool _isAvailResueItem;
+    private string _namespaceName;
+    private string _className;
+    private string _smallImageName;
+    private string _largeImageName;
+    private string _tooltipImageName;
+    private bool _alwaysEnabled;
 
     /// <summary>
     /// The id counter is shared by all specs, so ids follow the order of construction.
     /// </summary>
     public RibbonItemSpec()
     {
-        SetId(_id++);
+        SetId(_nextId++);
         SetAlwaysEnabled(true);
     }
 
@@ -532,17 +527,17 @@ internal sealed class RibbonItemSpec
         {
             throw new Exception("Wrgon exported file, wrong line found on csv file.");
         }
-        SetId(_id++);
+        SetId(_nextId++);
     }
 
     public int GetId() // NumberID
     {
-        return _pid;
+        return _id;
     }
 
     public void SetId(int value)
     {
-        _pid = value;
+        _id = value;
     }
 
     public string GetKind()
@@ -557,12 +552,12 @@ internal sealed class RibbonItemSpec
 
     public string GetTitle()
     {
-        return _name;
+        return _title;
     }
 
     public void SetTitle(string value)
     {
-        _name = value;
+        _title = value;
     }
 
     public string GetTooltip()
@@ -577,62 +572,62 @@ internal sealed class RibbonItemSpec
 
     public string GetNamespaceName()
     {
-        return _help;
+        return _namespaceName;
     }
 
     public void SetNamespaceName(string value)
     {
-        _help = value;
+        _namespaceName = value;
     }
 
     public string GetClassName()
     {
-        return _image1;
+        return _className;
     }
 
     public void SetClassName(string value)
     {
-        _image1 = value;
+        _className = value;
     }
 
     public string GetSmallImageName()
     {
-        return _image3;
+        return _smallImageName;
     }
 
     public void SetSmallImageName(string value)
     {
-        _image3 = value;
+        _smallImageName = value;
     }
 
     public string GetLargeImageName()
     {
-        return _image5;
+        return _largeImageName;
     }
 
     public void SetLargeImageName(string value)
     {
-        _image5 = value;
+        _largeImageName = value;
     }
 
     public string GetTooltipImageName()
     {
-        return _image7;
+        return _tooltipImageName;
     }
 
     public void SetTooltipImageName(string value)
     {
-        _image7 = value;
+        _tooltipImageName = value;
     }
 
     public bool IsAlwaysEnabled()
     {
-        return _isAvailResueItem;
+        return _alwaysEnabled;
     }
 
     public void SetAlwaysEnabled(bool value)
     {
-        _isAvailResueItem = value;
+        _alwaysEnabled = value;
     }
 
     public static RibbonItemSpec Parse(string line)
@@ -769,7 +764,7 @@ internal sealed class RibbonBuilder
     /// <summary>
     /// Build Ribbon
     /// </summary>
-    internal static void CreateRibbon(UIControlledApplication application, AppDataPaths ribbonBuilder, PackageManifest ribbonResource, string description)
+    internal static void CreateRibbon(UIControlledApplication application, AppDataPaths paths, PackageManifest ribbonResource, string description)
     {
         string current = string.Empty;
         RibbonPanel panel = null;
@@ -850,7 +845,7 @@ internal sealed class RibbonBuilder
             // Pushbutton
             else if (line.GetKind() == "Exec")
             {
-                var pushButton = CreatePushButton<Symeza.Garbelio.Revit.Ribbon.Cmd>(ribbonBuilder.GetCmdAssemblyFile(), line, ribbonResource);
+                var pushButton = CreatePushButton<Symeza.Garbelio.Revit.Ribbon.Cmd>(paths.GetCmdAssemblyFile(), line, ribbonResource);
                 if (pull == null)
                 {
                     if (buttonSet == null) 
@@ -951,7 +946,7 @@ internal sealed class RibbonBuilder
         return null;
     }
 
-    static Image GetIcon2(string select, PackageManifest dictionary, int size)
+    static Image GetIconImage(string select, PackageManifest dictionary, int size)
     {
         var key = select + (size > 0 ? string.Format(@"_{0}.ico", size) : string.Empty);
         if (dictionary.GetDrawingImages().ContainsKey(key))
@@ -976,10 +971,10 @@ internal sealed class RibbonBuilder
                 Directory.CreateDirectory(directory);
 
             // Delete old files
-            string[] rbonFiles = Directory.GetFiles(directory, @"*.dll");
+            string[] dllFiles = Directory.GetFiles(directory, @"*.dll");
             // Every .dll in the directory is deleted, not only the one named here. Files that
             // cannot be deleted are skipped silently.
-            foreach (string file in rbonFiles)
+            foreach (string file in dllFiles)
             {
                 try
                 {
@@ -989,12 +984,12 @@ internal sealed class RibbonBuilder
             }
 
             // Directory
-            string fileDirectory = Path.Combine(directory, memoryName + @".dll");
-            if (File.Exists(fileDirectory))
+            string filePath = Path.Combine(directory, memoryName + @".dll");
+            if (File.Exists(filePath))
             {
                 try
                 {
-                    File.Delete(fileDirectory);
+                    File.Delete(filePath);
                 }
                 catch
                 {
@@ -1030,15 +1025,15 @@ internal sealed class RibbonBuilder
         if (!Directory.Exists(fileDirectory))
             Directory.CreateDirectory(fileDirectory);
 
-        string directoryFile = Path.Combine(fileDirectory, memoryName + @".dll");
+        string filePath = Path.Combine(fileDirectory, memoryName + @".dll");
         // If the old file cannot be deleted, for example because the loaded host still holds it,
         // the method returns without writing anything. The button data built earlier then keeps
         // pointing at the existing file.
-        if (File.Exists(directoryFile))
+        if (File.Exists(filePath))
         {
             try
             {
-                File.Delete(directoryFile);
+                File.Delete(filePath);
             }
             catch
             {

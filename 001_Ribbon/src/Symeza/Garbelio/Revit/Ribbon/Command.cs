@@ -91,8 +91,7 @@ namespace Symeza.Garbelio.Revit.Ribbon
         /// <param name="function"></param>
         private void ExecuteFunction(string function)
         {
-            string userSwitchFunction = function.Substring(1);
-            DocumentViewer.ShowDocument(userSwitchFunction, null);
+            DocumentViewer.ShowDocument(function.Substring(1), null);
         }
     }
 

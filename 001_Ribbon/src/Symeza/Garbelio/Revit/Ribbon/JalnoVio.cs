@@ -27,8 +27,8 @@ namespace Symeza.Garbelio.Revit.Ribbon
         /// Set during startup and then used by LoadRibbonPlugin, so it must be created before that
         /// call.
         /// </summary>
-        private static AppDataPaths _ribbon = null;
-        private static string _uai = typeof(JalnoVio).Assembly.Location;
+        private static AppDataPaths _paths = null;
+        private static string _assemblyLocation = typeof(JalnoVio).Assembly.Location;
 
         public Result OnStartup(UIControlledApplication revit)
         {
@@ -37,14 +37,14 @@ namespace Symeza.Garbelio.Revit.Ribbon
                 // The registry path and update settings have to exist before the update prompt
                 // runs, so this comes first.
                 GeneralUpdate();
-                _ribbon = new AppDataPaths(revit, "jalnoVio");
+                _paths = new AppDataPaths(revit, "jalnoVio");
                 // The command assembly is reset before the ribbon is loaded and rebuilt only when
                 // the layout file exists.
-                RibbonBuilder.ResetAssemblyFile(_ribbon.GetCmdDirectory(), _ribbon.GetCmdAssemblyName());
+                RibbonBuilder.ResetAssemblyFile(_paths.GetCmdDirectory(), _paths.GetCmdAssemblyName());
                 if (LoadRibbonPlugin(revit) == true)
                 {
                     //載入 jalnoVio 指行動作
-                    RibbonBuilder.BuildCommandAssembly<Cmd>(CommandInfo.Instances, _ribbon.GetCmdDirectory(), _ribbon.GetCmdAssemblyName());
+                    RibbonBuilder.BuildCommandAssembly<Cmd>(CommandInfo.Instances, _paths.GetCmdDirectory(), _paths.GetCmdAssemblyName());
 
                     // Creates the action queue, so EnqueueAction must not be called before startup
                     // succeeds, or it locks on null.
@@ -101,16 +101,13 @@ namespace Symeza.Garbelio.Revit.Ribbon
 
         private void Queuing(object sender, IdlingEventArgs e)
         {
-            UIApplication eventApplication1 = (UIApplication)sender;
-            Action<UIApplication> eventAction1;
             lock (applicationOperationQueue)
             {
                 // Runs at most one queued action per Idling event, and does so while holding the
                 // lock, so an action that enqueues from another thread has to wait.
                 if (applicationOperationQueue.Count > 0)
                 {
-                    eventAction1 = applicationOperationQueue.Dequeue();
-                    eventAction1.Invoke(eventApplication1);
+                    applicationOperationQueue.Dequeue().Invoke((UIApplication)sender);
                 }
             }
         }
@@ -127,14 +124,14 @@ namespace Symeza.Garbelio.Revit.Ribbon
 
         private bool LoadRibbonPlugin(UIControlledApplication application)
         {
-            var folder = Path.Combine(Path.GetDirectoryName(_uai), @"Plugin_Ribbon");
+            var folder = Path.Combine(Path.GetDirectoryName(_assemblyLocation), @"Plugin_Ribbon");
             var target = "jalnovio";
             // A null result means no layout package was found, and startup then reports failure.
             var xmlFile = PackageLoader.CheckForUpdate("hhLink", folder, target);
 
             if (xmlFile != null)
             {
-                RibbonBuilder.CreateRibbon(application, _ribbon, xmlFile, "hhLink");
+                RibbonBuilder.CreateRibbon(application, _paths, xmlFile, "hhLink");
                 return true;
             }
 
