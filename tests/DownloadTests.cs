@@ -141,7 +141,7 @@ public class DownloadServiceTests
             Ui.WhenShown<Form>(box => { shown = box.Text; box.Close(); }, box => !box.InvokeRequired);
             string name = null;
             Assert.Throws<WebException>(() => Download(new Reporter(), server.Url + "f", Path.GetTempFileName(), ref name));
-            Assert.Equal(AppSettings.GetLanguage() ?? string.Empty, shown);
+            Assert.Equal(AppSettings.GetWindowTitle() ?? string.Empty, shown);
         }
     }
 

@@ -245,7 +245,7 @@ public partial class SupportToolsTests : IClassFixture<HostFixture>
     public void TheFormatsFollowTheirBranches()
     {
         AppSettings.SetLocale("L");
-        AppSettings.SetLogPath("log");
+        AppSettings.SetPageAddress("log");
         Assert.Equal("log", AppSettings.FormatSimpleMessage("-930674742", null, null));
         Assert.Equal("-930674849-930674728-930674797-930674711", AppSettings.FormatSimpleMessage("x", "1", "2"));
         Assert.Equal("-930675473-930674797-930674711", AppSettings.FormatSimpleMessage("-930674742", "1", null));
@@ -255,8 +255,8 @@ public partial class SupportToolsTests : IClassFixture<HostFixture>
         AppSettings.UseAlternateTag = false;
         Assert.Equal("-930674797-930674728-930674699", AppSettings.BuildDefaultTag());
         AppSettings.UseAlternateTag = true;
-        AppSettings.SetTempFolder("-930675180");
-        Assert.Equal("-930675180-930675191", AppSettings.ResolveLanguage());
+        AppSettings.SetCurrentId("-930675180");
+        Assert.Equal("-930675180-930675191", AppSettings.ResolveCurrentId());
     }
 }
 

@@ -26,14 +26,14 @@ internal sealed class AppSettings
 		version = value;
 	}
 
-	public static string GetLanguage()
+	public static string GetWindowTitle()
 	{
-		return language;
+		return windowTitle;
 	}
 
-	public static void SetLanguage(string value)
+	public static void SetWindowTitle(string value)
 	{
-		language = value;
+		windowTitle = value;
 	}
 
 	public static string GetLocale()
@@ -64,7 +64,7 @@ internal sealed class AppSettings
 		string text2 = null;
 		if (source != null)
 		{
-			string text3 = AppSettings.ResolveLanguage();
+			string currentId = AppSettings.ResolveCurrentId();
 			if (detail != null)
 			{
 				text = string.Format(ExtendedFormat + AppSettings.BuildDefaultTag(), new object[]
@@ -72,13 +72,13 @@ internal sealed class AppSettings
 						text2,
 						value,
 						type,
-						text3,
+						currentId,
 						detail
 				});
 			}
 			else if (type == StringDecoder.Decode(-930674742))
 			{
-				text = string.Format(MessageFormat + AppSettings.BuildDefaultTag(), text3);
+				text = string.Format(MessageFormat + AppSettings.BuildDefaultTag(), currentId);
 			}
 			else if (type == StringDecoder.Decode(-930675139))
 			{
@@ -97,28 +97,28 @@ internal sealed class AppSettings
 		string text = string.Empty;
 		if (source != null)
 		{
-			string arg = AppSettings.ResolveLanguage();
+			string currentId = AppSettings.ResolveCurrentId();
 			if (detail != null)
 			{
-				text = string.Format(ExtendedFormatSimple + AppSettings.BuildDefaultTag(), type, arg, detail);
+				text = string.Format(ExtendedFormatSimple + AppSettings.BuildDefaultTag(), type, currentId, detail);
 			}
 			else if (type == StringDecoder.Decode(-930674742))
 			{
-				text = string.Format(MessageFormatSimple + AppSettings.BuildDefaultTag(), arg);
+				text = string.Format(MessageFormatSimple + AppSettings.BuildDefaultTag(), currentId);
 			}
 		}
 		else
 		{
-			// Without a source, the log path is returned instead of a message.
-			text = AppSettings.GetLogPath();
+			// Without a source, the page address is returned instead of a message.
+			text = AppSettings.GetPageAddress();
 		}
 		return text.Replace(StringDecoder.Decode(-930675154), StringDecoder.Decode(-930675168) + AppSettings.GetLocale());
 	}
 
-	public static string ResolveLanguage()
+	public static string ResolveCurrentId()
 	{
-		// Returns the temporary folder, with a suffix added only for one exact value.
-		string text = AppSettings.GetTempFolder();
+		// Returns the current id, with a suffix added only for one exact value.
+		string text = AppSettings.GetCurrentId();
 		if (text == StringDecoder.Decode(-930675180))
 		{
 			text += StringDecoder.Decode(-930675191);
@@ -126,24 +126,24 @@ internal sealed class AppSettings
 		return text;
 	}
 
-	public static string GetTempFolder()
+	public static string GetCurrentId()
 	{
-		return tempFolder;
+		return currentId;
 	}
 
-	public static void SetTempFolder(string value)
+	public static void SetCurrentId(string value)
 	{
-		tempFolder = value;
+		currentId = value;
 	}
 
-	public static string GetCacheFolder()
+	public static string GetDownloadUrl()
 	{
-		return cacheFolder;
+		return downloadUrl;
 	}
 
-	public static void SetCacheFolder(string value)
+	public static void SetDownloadUrl(string value)
 	{
-		cacheFolder = value;
+		downloadUrl = value;
 	}
 
 	public static bool IsDebugMode()
@@ -156,14 +156,14 @@ internal sealed class AppSettings
 		debugMode = value;
 	}
 
-	public static string GetLogPath()
+	public static string GetPageAddress()
 	{
-		return logPath;
+		return pageAddress;
 	}
 
-	public static void SetLogPath(string value)
+	public static void SetPageAddress(string value)
 	{
-		logPath = value;
+		pageAddress = value;
 	}
 
 	public static bool IsVerbose()
@@ -214,17 +214,17 @@ internal sealed class AppSettings
 
 	private static string version;
 
-	private static string language;
+	private static string windowTitle;
 
 	private static string locale;
 
-	private static string tempFolder;
+	private static string currentId;
 
-	private static string cacheFolder;
+	private static string downloadUrl;
 
 	private static bool debugMode;
 
-	private static string logPath;
+	private static string pageAddress;
 
 	private static bool verbose;
 

@@ -14,12 +14,12 @@ internal static class ArchiveHelper
 		return extractDirectory;
 	}
 
-	public static void ExtractDirectory(string value)
+	public static void SetExtractDirectory(string value)
 	{
 		extractDirectory = value;
 	}
 
-	public static void Progress(ProgressReporter value)
+	public static void SetReporter(ProgressReporter value)
 	{
 		reporter = value;
 	}

@@ -173,7 +173,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
             this.ProcessCommand(s.Trim());
             CurrentId = ObjectId;
-            AppSettings.SetTempFolder(CurrentId);
+            AppSettings.SetCurrentId(CurrentId);
         }
     }
 
@@ -234,7 +234,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
             MaximumSize = new Size(maxWidth, screen.WorkingArea.Height + 16);
         }
 
-        CallOutputFormToolWindow(StringDecoder.Decode(-930666862), MaximumSize, screen.DeviceName, screen.WorkingArea.ToString());
+        LogFormat(StringDecoder.Decode(-930666862), MaximumSize, screen.DeviceName, screen.WorkingArea.ToString());
     }
 
     protected override void WndProc(ref Message m)
@@ -242,9 +242,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         switch (m.Msg)
         {
             case WM_COPYDATA:
-                var data = default(CopyDataStruct);
-                var t = data.GetType();
-                data = (CopyDataStruct)m.GetLParam(t);
+                var data = (CopyDataStruct)m.GetLParam(typeof(CopyDataStruct));
                 this.ProcessCommand(data.Text);
                 return;
         }
@@ -253,9 +251,9 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         {
             if (m.WParam.ToInt32() == SC_MAXIMIZE)
             {
-                CallOutputFormToolWindow(StringDecoder.Decode(-930666780), m.Msg, m.WParam.ToInt32(), m.WParam.ToInt32() & 0xFFF0);
+                LogFormat(StringDecoder.Decode(-930666780), m.Msg, m.WParam.ToInt32(), m.WParam.ToInt32() & 0xFFF0);
                 m.Msg = 0;
-                CallOutputFormToolWindow(StringDecoder.Decode(-930668274), this.WindowState);
+                LogFormat(StringDecoder.Decode(-930668274), this.WindowState);
 
                 if (!this.IsWindowFixed())
                 {
@@ -270,9 +268,9 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
         if (m.Msg == WM_NCLBUTTONDBLCLK)
         {
-            CallOutputFormToolWindow(StringDecoder.Decode(-930668170), m.Msg, m.WParam.ToInt32());
+            LogFormat(StringDecoder.Decode(-930668170), m.Msg, m.WParam.ToInt32());
             m.Msg = 0;
-            CallOutputFormToolWindow(StringDecoder.Decode(-930668274), this.WindowState);
+            LogFormat(StringDecoder.Decode(-930668274), this.WindowState);
 
             if (!this.IsWindowFixed())
             {
@@ -289,14 +287,14 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
             var windowPos = (Rect)Marshal.PtrToStructure(m.LParam, typeof(Rect));
             var currentMonitor = Screen.FromPoint(Control.MousePosition);
 
-            CallOutputFormToolWindow(StringDecoder.Decode(-930668104), windowPos.ToString(), windowPos.Bottom - windowPos.Top, currentMonitor.DeviceName.Substring(11), GetSavedSize(), this.WindowState, GetCursorPosition());
+            LogFormat(StringDecoder.Decode(-930668104), windowPos.ToString(), windowPos.Bottom - windowPos.Top, currentMonitor.DeviceName.Substring(11), GetSavedSize(), this.WindowState, GetCursorPosition());
             this.MaximumSize = new Size(maxWidth, currentMonitor.WorkingArea.Height + 16);
 
             if (this.IsWindowFixed())
             {
                 windowPos.Right = windowPos.Left + GetSavedSize().Width;
                 windowPos.Bottom = windowPos.Top + GetSavedSize().Height;
-                CallOutputFormToolWindow(StringDecoder.Decode(-930668041), windowPos.ToString(), windowPos.Bottom - windowPos.Top);
+                LogFormat(StringDecoder.Decode(-930668041), windowPos.ToString(), windowPos.Bottom - windowPos.Top);
             }
 
             Marshal.StructureToPtr(windowPos, m.LParam, true);
@@ -305,7 +303,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         if (m.Msg == WM_SIZING)
         {
             var sizingPos = (Rect)Marshal.PtrToStructure(m.LParam, typeof(Rect));
-            CallOutputFormToolWindow(StringDecoder.Decode(-930668485), sizingPos.ToString(), sizingPos.Bottom - sizingPos.Top);
+            LogFormat(StringDecoder.Decode(-930668485), sizingPos.ToString(), sizingPos.Bottom - sizingPos.Top);
             Marshal.StructureToPtr(sizingPos, m.LParam, true);
         }
 
@@ -331,11 +329,11 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
                 }
             }
             CurrentId = ObjectId;
-            AppSettings.SetTempFolder(CurrentId);
-            string l = GetAppromatedContextURI();
-            if (l != string.Empty)
+            AppSettings.SetCurrentId(CurrentId);
+            string url = GetCommandPageUrl();
+            if (url != string.Empty)
             {
-                browser.Load(l);
+                browser.Load(url);
                 return;
             }
         }
@@ -400,30 +398,30 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         if (args.Length > 1)
         {
             string title = string.Empty; // has priority
-            int iT = args.IndexOf('T');
-            if (iT >= 0)
+            int titleIndex = args.IndexOf('T');
+            if (titleIndex >= 0)
             {
-                title = args.Substring(iT + 1);
-                args = args.Substring(0, iT);
+                title = args.Substring(titleIndex + 1);
+                args = args.Substring(0, titleIndex);
             }
             string[] parts = args.Remove(0, 1).Trim().Split('N');
-            string ra = parts[0];
-            string rb = (parts.Length > 1) ? parts[1] : null;
+            string objectPart = parts[0];
+            string childPart = (parts.Length > 1) ? parts[1] : null;
 
-            int ga;
-            if (int.TryParse(ra, out ga))
+            int objectNumber;
+            if (int.TryParse(objectPart, out objectNumber))
             {
-                ObjectId = ga.ToString().Trim();
+                ObjectId = objectNumber.ToString().Trim();
             }
             else
             {
                 ObjectId = null;
             }
 
-            int gb;
-            if (int.TryParse(rb, out gb))
+            int childNumber;
+            if (int.TryParse(childPart, out childNumber))
             {
-                ChildId = gb.ToString().Trim();
+                ChildId = childNumber.ToString().Trim();
             }
             else
             {
@@ -434,7 +432,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
             {
                 this.Text = title;
             }
-            else if (ObjectId != null && ObjectId != AppSettings.GetTempFolder())
+            else if (ObjectId != null && ObjectId != AppSettings.GetCurrentId())
             {
                 this.Text = StringDecoder.Decode(-930668451);
             }
@@ -444,7 +442,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
                 this.Text += StringDecoder.Decode(-930668355);
             }
 
-            AppSettings.SetLanguage(this.Text);
+            AppSettings.SetWindowTitle(this.Text);
             return;
         }
 
@@ -503,7 +501,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private void InitializeWindow()
     {
-        LongMessage(StringDecoder.Decode(-930668382));
+        LogMessage(StringDecoder.Decode(-930668382));
         int borderWidth = this.Width - ClientSize.Width;
         int borderHeight = this.Height - ClientSize.Height;
         int width = 792 + SystemInformation.VerticalScrollBarWidth + borderWidth;
@@ -513,7 +511,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         maxWidth = width;
         CenterToScreen();
 
-        ArchiveHelper.ExtractDirectory(Path.GetDirectoryName(Application.ExecutablePath) + StringDecoder.Decode(-930668290));
+        ArchiveHelper.SetExtractDirectory(Path.GetDirectoryName(Application.ExecutablePath) + StringDecoder.Decode(-930668290));
         if (!Directory.Exists(ArchiveHelper.ExtractDirectory()))
         {
             Directory.CreateDirectory(ArchiveHelper.ExtractDirectory());
@@ -521,9 +519,9 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
         ArchiveHelper.ClearCache();
         AppSettings.SetVerbose(true);
-        ArchiveHelper.Progress((ProgressReporter)this);
-        DownloadService.SetReporter((ProgressReporter)this);
-        DownloadService.SetListener((ProgressListener)this);
+        ArchiveHelper.SetReporter(this);
+        DownloadService.SetReporter(this);
+        DownloadService.SetListener(this);
 
         Version version = Assembly.GetExecutingAssembly().GetName().Version;
         RegistryStore store = new RegistryStore();
@@ -532,7 +530,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         Localizer.SetLanguage(AppSettings.GetLocale());
         cancelLink.Text = Localizer.Localize(StringDecoder.Decode(-930675072));
 
-        LongMessage(StringDecoder.Decode(-930668301));
+        LogMessage(StringDecoder.Decode(-930668301));
         LogBounds();
     }
 
@@ -577,12 +575,12 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         }
     }
 
-    private static void CallOutputFormToolWindow(string s, params object[] args)
+    private static void LogFormat(string format, params object[] args)
     {
-        LongMessage(string.Format(s, args));
+        LogMessage(string.Format(format, args));
     }
 
-    private static void LongMessage(string message)
+    private static void LogMessage(string message)
     {
         if (LogHandler != null)
         {
@@ -592,12 +590,10 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     public void DisplayInitialText()
     {
-        string fileName = null;
-
-        AppSettings.SetLogPath(GetUpdateTimestampContent(fileName));
+        AppSettings.SetPageAddress(GetStartPageUrl(null));
     }
 
-    private string GetUpdateTimestampContent(string parameter)
+    private string GetStartPageUrl(string parameter)
     {
         navigatingForward = false;
         navigatingBack = false;
@@ -605,7 +601,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         return AppSettings.FormatDetailedMessage(Command, ObjectId, ChildId, parameter);
     }
 
-    private string GetAppromatedContextURI()
+    private string GetCommandPageUrl()
     {
         navigatingForward = false;
         navigatingBack = false;
@@ -619,11 +615,11 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         navigatingForward = false;
         if (browser.IsBrowserInitialized)
         {
-            browser.Load(AppSettings.GetLogPath());
+            browser.Load(AppSettings.GetPageAddress());
         }
     }
 
-    private void BrowserForm_FormClosing(object sender, FormClosingEventArgs e)
+    private void BrowserHost_FormClosing(object sender, FormClosingEventArgs e)
     {
         if (workerThread != null)
         {
@@ -701,7 +697,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private void BrowserHost_KeyUp(object sender, KeyEventArgs e)
     {
-        LongMessage(StringDecoder.Decode(-930667646));
+        LogMessage(StringDecoder.Decode(-930667646));
     }
 
     private void GoBackCommand()
@@ -750,7 +746,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private void BrowserHost_Move(object sender, EventArgs e)
     {
-        CallOutputFormToolWindow(StringDecoder.Decode(-930667978), this.Width, this.Height, WindowState);
+        LogFormat(StringDecoder.Decode(-930667978), this.Width, this.Height, WindowState);
         if (Size.Equals(GetSavedSize()))
         {
             SetSavedLocation(Location);
@@ -762,7 +758,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
             return;
         }
 
-        CallOutputFormToolWindow(StringDecoder.Decode(-930668007), this.Width, this.Height, WindowState);
+        LogFormat(StringDecoder.Decode(-930668007), this.Width, this.Height, WindowState);
         lastDeviceName = deviceName;
     }
 
@@ -780,7 +776,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         settings.TabToLinks = CefState.Disabled;
         browser.BrowserSettings = settings;
 
-        Invoker.SetSynchronizer((ISynchronizeInvoke)this);
+        Invoker.SetSynchronizer(this);
 
         var scriptObject = new SELVIVO3.ScriptObject();
         browser.RegisterJsObject(StringDecoder.Decode(-930667940), scriptObject, null);
@@ -792,11 +788,11 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         browser.DownloadHandler = new DownloadHandler(this);
         browser.LoadHandler = this;
 
-        browser.LoadingStateChanged += Mf_LoadingStateChanged;
+        browser.LoadingStateChanged += ChromiumWebBrowser_LoadingStateChanged;
         browser.StatusMessage += ChromiumWebBrowser_StatusMessage;
         browser.TitleChanged += ChromiumWebBrowser_TitleChanged;
-        browser.IsBrowserInitializedChanged += Mf_IsBrowserInitializedChanged;
-        browser.LoadError += Ctl_LoadError;
+        browser.IsBrowserInitializedChanged += ChromiumWebBrowser_IsBrowserInitializedChanged;
+        browser.LoadError += ChromiumWebBrowser_LoadError;
         browser.DragHandler = new DragHandler();
 
         Invoker.SetHost(this);
@@ -806,7 +802,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         browser.InitializeLifetimeService();
     }
 
-    private void Ctl_LoadError(object sender, LoadErrorEventArgs e)
+    private void ChromiumWebBrowser_LoadError(object sender, LoadErrorEventArgs e)
     {
         if (e.ErrorCode == CefErrorCode.Aborted)
         {
@@ -834,7 +830,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         this.InvokeOnUiThreadIfRequired(() => LoadErrorPage(StringDecoder.Decode(-930666547) + e.ErrorText));
     }
 
-    private void Mf_IsBrowserInitializedChanged(object sender, IsBrowserInitializedChangedEventArgs e)
+    private void ChromiumWebBrowser_IsBrowserInitializedChanged(object sender, IsBrowserInitializedChangedEventArgs e)
     {
     }
 
@@ -863,7 +859,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         });
     }
 
-    private void Mf_LoadingStateChanged(object sender, LoadingStateChangedEventArgs e)
+    private void ChromiumWebBrowser_LoadingStateChanged(object sender, LoadingStateChangedEventArgs e)
     {
         SetCanGoBack(e.CanGoBack);
         SetCanGoForward(e.CanGoForward);
@@ -928,7 +924,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         PageInfo info = PageInfo.Parse(data);
         this.Text = info.GetTitle();
         CurrentId = info.GetKey();
-        AppSettings.SetTempFolder(CurrentId);
+        AppSettings.SetCurrentId(CurrentId);
         AppSettings.SetDebugMode(true);
     }
 
@@ -938,8 +934,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         IsDownloading = true;
         IsBusy = false;
         Task task = new Task(WaitForDownload);
-        Action<Task> continuation = OnDownloadAvailable;
-        task.ContinueWith(continuation);
+        task.ContinueWith(OnDownloadAvailable);
         task.Start();
     }
 
@@ -970,7 +965,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
             return;
         }
 
-        AppSettings.SetLogPath(address);
+        AppSettings.SetPageAddress(address);
     }
 
     private void SetCanGoBack(bool canGoBack)
@@ -998,7 +993,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         string url = item.Url;
         Uri uri = new Uri(url);
         string id = uri.Segments[4].Trim('/');
-        AppSettings.SetCacheFolder(url);
+        AppSettings.SetDownloadUrl(url);
 
         long parsed;
         if (long.TryParse(id, out parsed))
@@ -1009,32 +1004,32 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private void BrowserHost_SizeChanged(object sender, EventArgs e)
     {
-        LongMessage(StringDecoder.Decode(-930665151));
+        LogMessage(StringDecoder.Decode(-930665151));
     }
 
     private void BrowserHost_KeyDown(object sender, KeyEventArgs e)
     {
-        LongMessage(StringDecoder.Decode(-930665049));
+        LogMessage(StringDecoder.Decode(-930665049));
     }
 
     private void BrowserHost_KeyPress(object sender, KeyPressEventArgs e)
     {
-        LongMessage(StringDecoder.Decode(-930665069));
+        LogMessage(StringDecoder.Decode(-930665069));
     }
 
     private void BrowserHost_ClientSizeChanged(object sender, EventArgs e)
     {
-        LongMessage(StringDecoder.Decode(-930664964));
+        LogMessage(StringDecoder.Decode(-930664964));
         RefreshLayout();
     }
 
     private void LogBounds()
     {
-        CallOutputFormToolWindow(StringDecoder.Decode(-930664996), Location.ToString());
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665013), Size.ToString());
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665414), this.MinimumSize.ToString());
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665436), this.MaximumSize.ToString());
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665458), this.Bounds.ToString());
+        LogFormat(StringDecoder.Decode(-930664996), Location.ToString());
+        LogFormat(StringDecoder.Decode(-930665013), Size.ToString());
+        LogFormat(StringDecoder.Decode(-930665414), this.MinimumSize.ToString());
+        LogFormat(StringDecoder.Decode(-930665436), this.MaximumSize.ToString());
+        LogFormat(StringDecoder.Decode(-930665458), this.Bounds.ToString());
     }
 
     private void BrowserHost_LocationChanged(object sender, EventArgs e)
@@ -1063,7 +1058,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private void BrowserHost_ResizeEnd(object sender, EventArgs e)
     {
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665345), Size.ToString(), WindowState);
+        LogFormat(StringDecoder.Decode(-930665345), Size.ToString(), WindowState);
         this.AdjustResizeLimit();
         if (IsWindowFixed())
         {
@@ -1083,7 +1078,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     internal void SetSavedSize(Size size)
     {
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665386), savedSize.Width, savedSize.Height, size.Width, size.Height);
+        LogFormat(StringDecoder.Decode(-930665386), savedSize.Width, savedSize.Height, size.Width, size.Height);
         savedSize = size;
     }
 
@@ -1094,7 +1089,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     internal void SetSavedLocation(Point location)
     {
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665299), savedLocation.X, savedLocation.Y, location.X, location.Y);
+        LogFormat(StringDecoder.Decode(-930665299), savedLocation.X, savedLocation.Y, location.X, location.Y);
         savedLocation = location;
     }
 
@@ -1105,7 +1100,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     internal void SetWindowFixed(bool value)
     {
-        CallOutputFormToolWindow(StringDecoder.Decode(-930665220), windowFixed, value);
+        LogFormat(StringDecoder.Decode(-930665220), windowFixed, value);
         windowFixed = value;
     }
 
@@ -1121,7 +1116,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         this.Height = Screen.GetWorkingArea(this).Height + 8;
         this.Width = maxWidth;
         this.Top = Screen.GetWorkingArea(this).Top;
-        CallOutputFormToolWindow(StringDecoder.Decode(-930664580), GetSavedSize(), Size);
+        LogFormat(StringDecoder.Decode(-930664580), GetSavedSize(), Size);
         SetWindowFixed(true);
     }
 
@@ -1137,7 +1132,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         this.Left = Screen.GetWorkingArea(this).Left - 8;
         this.Height = Screen.GetWorkingArea(this).Height + 8;
         this.Width = maxWidth;
-        CallOutputFormToolWindow(StringDecoder.Decode(-930664518), GetSavedSize(), Size);
+        LogFormat(StringDecoder.Decode(-930664518), GetSavedSize(), Size);
         SetWindowFixed(true);
     }
 
@@ -1145,7 +1140,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
     {
         if (IsWindowFixed())
         {
-            LongMessage(StringDecoder.Decode(-930664450));
+            LogMessage(StringDecoder.Decode(-930664450));
             Size = new Size(GetSavedSize().Width, GetSavedSize().Height);
             this.Left = Math.Max(GetSavedLocation().X, Screen.GetWorkingArea(this).X);
             this.Top = Math.Max(GetSavedLocation().Y, Screen.GetWorkingArea(this).Y);
@@ -1155,7 +1150,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private void BrowserHost_Resize(object sender, EventArgs e)
     {
-        LongMessage(StringDecoder.Decode(-930664491));
+        LogMessage(StringDecoder.Decode(-930664491));
         int offset = this.Width - this.MaximumSize.Width;
         if (this.Left > Screen.GetWorkingArea(this).X)
         {
@@ -1167,7 +1162,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private void BrowserHost_ResizeBegin(object sender, EventArgs e)
     {
-        LongMessage(StringDecoder.Decode(-930664940));
+        LogMessage(StringDecoder.Decode(-930664940));
     }
 
     protected override void Dispose(bool disposing)
@@ -1398,7 +1393,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         this.Icon = (Icon)resources.GetObject(StringDecoder.Decode(-930675426));
         this.Name = StringDecoder.Decode(-930666415);
         this.Text = StringDecoder.Decode(-930666415);
-        this.FormClosing += new FormClosingEventHandler(this.BrowserForm_FormClosing);
+        this.FormClosing += new FormClosingEventHandler(this.BrowserHost_FormClosing);
         this.Load += new EventHandler(this.BrowserHost_Load);
         this.Shown += new EventHandler(this.BrowserHost_Shown);
         this.ResizeBegin += new EventHandler(this.BrowserHost_ResizeBegin);

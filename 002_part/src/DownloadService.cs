@@ -140,9 +140,9 @@ internal sealed class DownloadService
 					}
 				}
 			}
-        } catch (WebException ex2)
+        } catch (WebException ex)
         {
-            MessageBox.Show(Localizer.Localize(StringDecoder.Decode(-930673314)) + StringDecoder.Decode(-930674068) + ex2.Message, AppSettings.GetLanguage());
+            MessageBox.Show(Localizer.Localize(StringDecoder.Decode(-930673314)) + StringDecoder.Decode(-930674068) + ex.Message, AppSettings.GetWindowTitle());
             // The error is shown to the user and then rethrown, so the caller still sees it.
             throw;
         }
@@ -247,7 +247,7 @@ internal sealed class DownloadService
 				{
 					if (fileStream != null)
 					{
-						((IDisposable)fileStream).Dispose();
+						fileStream.Dispose();
 					}
 				}
 			}

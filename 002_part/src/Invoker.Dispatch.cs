@@ -11,7 +11,7 @@ public sealed partial class Invoker {
 	}
 
 	/// <summary>
-	/// Runs Log with the code and its arguments on the window's thread.
+	/// Runs Dispatch with the code and its arguments on the window's thread.
 	/// </summary>
 	public static void Invoke(int code, object[] args) {
 		if (synchronizer != null && synchronizer.InvokeRequired) {
@@ -26,26 +26,26 @@ public sealed partial class Invoker {
 	/// shows; code 17 is a browser download: id, file name and address. Either becomes a
 	/// DownloadItem, and the task the user chooses for it runs.
 	/// </summary>
-	private static void Log(int p0, params object[] p1) {
+	private static void Dispatch(int code, params object[] args) {
 		WindowDataHolder data = new WindowDataHolder();
-		data.Window = new DownloadItem();
-		data.Window.Id = (long)p1[0];
-		data.Window.TotalBytes = host.TotalBytes;
+		data.Item = new DownloadItem();
+		data.Item.Id = (long)args[0];
+		data.Item.TotalBytes = host.TotalBytes;
 		data.Options = new ViewOptions();
-		if (p0 == 16) {
-			data.Options.Url = AppSettings.GetLogPath();
-		} else if (p0 == 17) {
-			data.Window.SuggestedFileName = (string)p1[1];
-			data.Options.Url = (string)p1[2];
+		if (code == 16) {
+			data.Options.Url = AppSettings.GetPageAddress();
+		} else if (code == 17) {
+			data.Item.SuggestedFileName = (string)args[1];
+			data.Options.Url = (string)args[2];
 		} else {
 			return;
 		}
-		data.Window.Url = data.Options.Url;
-		data.Values = data.Window.GetAttributes();
+		data.Item.Url = data.Options.Url;
+		data.Values = data.Item.GetAttributes();
 		data.Values[StringDecoder.Decode(-930671501)] = data.Options.Url;
 
 		ModelRefresher refresher = new ModelRefresher();
-		refresher.Model = ChooseTask(data.Window);
+		refresher.Model = ChooseTask(data.Item);
 		if (refresher.Model != null) {
 			refresher.Refresh();
 		}

@@ -6,9 +6,9 @@ public sealed partial class Invoker {
 	}
 
 	/// <summary>
-	/// Built once for the type, so every log call shares a single delegate.
+	/// Built once for the type, so every call shares a single delegate.
 	/// </summary>
-	private static LogHandler handler = new LogHandler(Log);
+	private static DispatchHandler handler = new DispatchHandler(Dispatch);
 
 	private static Invoker instance = null;
 
@@ -20,7 +20,7 @@ public sealed partial class Invoker {
 	}
 
 	private sealed class WindowHolder {
-		public DownloadItem Window;
+		public DownloadItem Item;
 	}
 
 	private sealed class ServiceHolder {
@@ -32,7 +32,7 @@ public sealed partial class Invoker {
 	}
 
 	private sealed class WindowStateHolder {
-		public DownloadItem Window;
+		public DownloadItem Item;
 		public ViewOptions Options;
 	}
 
@@ -41,7 +41,7 @@ public sealed partial class Invoker {
 	}
 
 	private sealed class WindowDataHolder {
-		public DownloadItem Window;
+		public DownloadItem Item;
 		public Dictionary<object, object> Values;
 		public ViewOptions Options;
 	}
@@ -58,9 +58,9 @@ public sealed partial class Invoker {
 	}
 
 	/// <summary>
-	/// Takes an integer code followed by any number of format arguments.
+	/// Takes an integer code followed by any number of arguments.
 	/// </summary>
-	private delegate void LogHandler(int p0, params object[] p1);
+	private delegate void DispatchHandler(int code, params object[] args);
 
 	private static BrowserHost host;
 

@@ -26,7 +26,7 @@ internal sealed partial class MainForm
 		this.MaximizeBox = false;
 		this.MinimizeBox = false;
 		this.StartPosition = FormStartPosition.CenterParent;
-		this.Text = AppSettings.GetLanguage();
+		this.Text = AppSettings.GetWindowTitle();
 		this.ResumeLayout(false);
 	}
 }
