@@ -19,8 +19,7 @@ internal sealed partial class AppUpdater {
     }
 
     private static void Log(string format, params object[] args) {
-        string message = string.Format(format, args);
-        Log(message);
+        Log(string.Format(format, args));
     }
 
     private static void Log(string message) {
@@ -66,38 +65,21 @@ internal sealed partial class AppUpdater {
             package = DownloadUpdate();
             Log(StringDecoder.DecodeString(-1368689055));
         } else {
-            bool lockTaken = false;
-
-            try {
-                System.Threading.Monitor.Enter(syncRoot, ref lockTaken);
+            lock (syncRoot) {
                 refreshPending = false;
-            }
-            finally {
-                if (lockTaken == true) {
-                    System.Threading.Monitor.Exit(syncRoot);
-                }
             }
 
             Log(StringDecoder.DecodeString(-1368689075));
             AppUpdater.CallbackScheduler.Schedule(new System.Action(OnRetry), RetryDelayMs);
         }
 
-        bool refreshLockTaken = false;
-
-        try {
-            System.Threading.Monitor.Enter(syncRoot, ref refreshLockTaken);
-
+        lock (syncRoot) {
             if (refreshPending) {
                 Log(StringDecoder.DecodeString(-1368688748));
                 package = this.FindLocalPackage();
                 refreshPending = false;
             } else {
                 Log(StringDecoder.DecodeString(-1368688644));
-            }
-        }
-        finally {
-            if (refreshLockTaken == true) {
-                System.Threading.Monitor.Exit(syncRoot);
             }
         }
 
@@ -208,8 +190,7 @@ internal sealed partial class AppUpdater {
 
     private AppUpdater.UpdatePackage DownloadUpdate() {
         string pendingPath = System.IO.Path.Combine(packageDirectory, pendingFileName);
-        AppUpdater.UpdatePackage package = this.FetchUpdate(currentPackage, pendingPath);
-        return package;
+        return this.FetchUpdate(currentPackage, pendingPath);
     }
 
     private AppUpdater.UpdatePackage FetchUpdate(AppUpdater.UpdatePackage current, string targetPath) {
@@ -315,9 +296,7 @@ internal sealed partial class AppUpdater {
         Log(StringDecoder.DecodeString(-1368690405), System.IO.Path.GetFileName(targetPath));
 
         try {
-            System.Net.WebClient client;
-
-            using (client = new System.Net.WebClient()) {
+            using (System.Net.WebClient client = new System.Net.WebClient()) {
                 client.Proxy = null;
                 client.UseDefaultCredentials = false;
                 client.DownloadFile(url, targetPath);
@@ -335,16 +314,8 @@ internal sealed partial class AppUpdater {
     private void OnRetry() {
         Log(StringDecoder.DecodeString(-1368690342));
         this.DownloadUpdate();
-        bool lockTaken = false;
-
-        try {
-            System.Threading.Monitor.Enter(syncRoot, ref lockTaken);
+        lock (syncRoot) {
             refreshPending = true;
-        }
-        finally {
-            if (lockTaken == true) {
-                System.Threading.Monitor.Exit(syncRoot);
-            }
         }
 
         Log(StringDecoder.DecodeString(-1368689991));

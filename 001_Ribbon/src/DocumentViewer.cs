@@ -35,8 +35,7 @@ internal sealed class DocumentViewer {
             reader.Close();
         }
 
-        string text = content;
-        string[] lines = text.Split(new string[] { StringDecoder.DecodeString(-1368689402) }, System.StringSplitOptions.None);
+        string[] lines = content.Split(new string[] { StringDecoder.DecodeString(-1368689402) }, System.StringSplitOptions.None);
         System.Collections.Generic.List<string> links = new System.Collections.Generic.List<string>();
 
         int index = 0;
@@ -161,8 +160,6 @@ internal sealed class DocumentViewer {
     }
 
     internal static string MapLocaleCode(string code) {
-        System.Collections.Generic.Dictionary<string, string> map;
-
         System.Collections.Generic.Dictionary<string, string> codes = new System.Collections.Generic.Dictionary<string, string>();
         codes.Add(StringDecoder.DecodeString(-1368692175), StringDecoder.DecodeString(-1368692003));
         codes.Add(StringDecoder.DecodeString(-1368692221), StringDecoder.DecodeString(-1368692208));
@@ -185,10 +182,8 @@ internal sealed class DocumentViewer {
         codes.Add(StringDecoder.DecodeString(-1368693518), StringDecoder.DecodeString(-1368693566));
         codes.Add(StringDecoder.DecodeString(-1368693556), StringDecoder.DecodeString(-1368693542));
 
-        map = codes;
-
-        if (map.ContainsKey(code)) {
-            return map[code];
+        if (codes.ContainsKey(code)) {
+            return codes[code];
         }
 
         return code.ToUpper();

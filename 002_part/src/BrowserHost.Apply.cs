@@ -5,7 +5,7 @@ public sealed partial class BrowserHost
 {
     private void ApplyCanGoForward(bool canGoForward)
     {
-        toolButton2.Enabled = canGoForward;
+        forwardButton.Enabled = canGoForward;
     }
 
     private void ApplyText(string text)

@@ -96,7 +96,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
 
     private ToolStripButton backButton;
 
-    private ToolStripButton toolButton2;
+    private ToolStripButton forwardButton;
 
     private ToolStripButton toolButton3;
 
@@ -1188,7 +1188,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         this.headerPanel = new Panel();
         this.toolStrip = new ToolStrip();
         this.backButton = new ToolStripButton();
-        this.toolButton2 = new ToolStripButton();
+        this.forwardButton = new ToolStripButton();
         this.toolButton3 = new ToolStripButton();
         this.toolButton4 = new ToolStripButton();
         this.toolButton5 = new ToolStripButton();
@@ -1291,7 +1291,7 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         this.toolStrip.AutoSize = false;
         this.toolStrip.Dock = DockStyle.None;
         this.toolStrip.GripStyle = ToolStripGripStyle.Hidden;
-        this.toolStrip.Items.AddRange(new ToolStripItem[] { this.backButton, this.toolButton2, this.toolButton3, this.toolButton4, this.toolButton5, this.toolButton6, this.toolButton7, this.toolLabel, this.toolButton8, this.addressTextBox });
+        this.toolStrip.Items.AddRange(new ToolStripItem[] { this.backButton, this.forwardButton, this.toolButton3, this.toolButton4, this.toolButton5, this.toolButton6, this.toolButton7, this.toolLabel, this.toolButton8, this.addressTextBox });
         this.toolStrip.Location = new Point(3, 0);
         this.toolStrip.Name = StringDecoder.Decode(-930664758);
         this.toolStrip.Size = new Size(147, 25);
@@ -1307,14 +1307,14 @@ public sealed partial class BrowserHost : Form, ProgressReporter, ILoadHandler, 
         this.backButton.Size = new Size(23, 22);
         this.backButton.Text = StringDecoder.Decode(-930666209);
         // 
-        // toolButton2
+        // forwardButton
         // 
-        this.toolButton2.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        this.toolButton2.Image = (Image)resources.GetObject(StringDecoder.Decode(-930666222));
-        this.toolButton2.ImageTransparentColor = Color.Magenta;
-        this.toolButton2.Name = StringDecoder.Decode(-930666114);
-        this.toolButton2.Size = new Size(23, 22);
-        this.toolButton2.Text = StringDecoder.Decode(-930666128);
+        this.forwardButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
+        this.forwardButton.Image = (Image)resources.GetObject(StringDecoder.Decode(-930666222));
+        this.forwardButton.ImageTransparentColor = Color.Magenta;
+        this.forwardButton.Name = StringDecoder.Decode(-930666114);
+        this.forwardButton.Size = new Size(23, 22);
+        this.forwardButton.Text = StringDecoder.Decode(-930666128);
         // 
         // toolButton3
         // 

@@ -127,11 +127,11 @@ namespace Symeza.Garbelio.Revit.Ribbon
             var folder = Path.Combine(Path.GetDirectoryName(_assemblyLocation), @"Plugin_Ribbon");
             var target = "jalnovio";
             // A null result means no layout package was found, and startup then reports failure.
-            var xmlFile = PackageLoader.CheckForUpdate("hhLink", folder, target);
+            var package = PackageLoader.CheckForUpdate("hhLink", folder, target);
 
-            if (xmlFile != null)
+            if (package != null)
             {
-                RibbonBuilder.CreateRibbon(application, _paths, xmlFile, "hhLink");
+                RibbonBuilder.CreateRibbon(application, _paths, package, "hhLink");
                 return true;
             }
 
